@@ -8,6 +8,15 @@ using LoaderLib;
 
 namespace MainClient
 {
+    static class Program
+    {
+        [STAThread]
+        static void Main()
+        {
+            Application.Run(new FrmMain());
+        }
+    }
+
     class ModuleManager
     {
         private static Dictionary<string, ModuleInfo> _modules = new Dictionary<string, ModuleInfo>();
