@@ -83,9 +83,19 @@ namespace MainClient
 
             // Loading from a byte array rather than a path leaves the module file unlocked on
             // disk, and each call loads a separate copy of the assembly into the domain.
-            byte[] bts = File.ReadAllBytes(info.File);
+            byte[] bts;
+            try
+            {
+                bts = File.ReadAllBytes(info.File);
+            }
+            catch (IOException)
+            {
+                return null;
+            }
             Assembly assembly = Assembly.Load(bts);
-            ILoader loader = (ILoader)assembly.CreateInstance(info.Interface_Name);
+            ILoader loader = assembly.CreateInstance(info.Interface_Name) as ILoader;
+            if (loader == null)
+                return null;
 
             // The module receives its file path; the returned form is cached until it is disposed.
             Form frm = loader.LoadModule(info.File);
@@ -156,7 +166,13 @@ namespace MainClient
             string name = ((ToolStripButton)sender).Text;
 
             Form frm = ModuleManager.LoadModule(name);
-            // LoadModule returns null for a name not in the table.
+            // LoadModule returns null for a name not in the table, a missing module file or a class
+            // that is not an ILoader in it.
+            if (frm == null)
+            {
+                MessageBox.Show("模块加载失败。");
+                return;
+            }
             frm.MdiParent = this;
             frm.Show();
         }

@@ -35,6 +35,26 @@ namespace MainClient.Tests
             return main.Controls.OfType<ToolStrip>().Single();
         }
 
+        // 点击按钮，关掉点击时弹出的消息框，返回是否弹出过。
+        static bool ClickShowsMessage(ToolStripItem btn)
+        {
+            bool shown = false;
+            using (Timer timer = new Timer { Interval = 100 })
+            {
+                timer.Tick += delegate
+                {
+                    foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+                    {
+                        shown = true;
+                        f.Close();
+                    }
+                };
+                timer.Start();
+                btn.PerformClick();
+            }
+            return shown;
+        }
+
         [Fact]
         public void Toolbar_HasOneButtonPerDistinctName()
         {
@@ -54,8 +74,16 @@ namespace MainClient.Tests
             // 重复的名称保留第一项，所以点击加载的是测试程序集而不是 missing.dll。
             using (FrmMain main = ShowMain(
                 "<Module name='T' file='" + file + "' interface_name='MainClient.Tests.TestLoader'/>" +
-                "<Module name='T' file='missing.dll' interface_name='X'/>"))
+                "<Module name='T' file='missing.dll' interface_name='X'/>" +
+                "<Module name='NoClass' file='" + file + "' interface_name='MainClient.Tests.X'/>" +
+                "<Module name='NotLoader' file='" + file + "' interface_name='MainClient.Tests.ModuleManagerTests'/>" +
+                "<Module name='NoFile' file='missing.dll' interface_name='MainClient.Tests.TestLoader'/>"))
             {
+                // 类不在模块文件中、类不是 ILoader、模块文件不存在：显示 模块加载失败。，程序不崩溃。
+                foreach (ToolStripItem bad in Toolbar(main).Items.Cast<ToolStripItem>().Skip(1))
+                    Assert.True(ClickShowsMessage(bad), bad.Text);
+                Assert.Empty(main.MdiChildren);
+
                 ToolStripItem btn = Toolbar(main).Items[0];
                 btn.PerformClick();
                 Form child = Assert.Single(main.MdiChildren);
